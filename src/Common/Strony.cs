@@ -118,13 +118,13 @@ namespace Lormebex.Common
 			Pokaz(0);
 		}
 
-		void Pokaz(int nr)
+		void Pokaz(int indeks)
 		{
 			Zapisz();
 			wybrany = null;
 			Lista.Items.Clear();
 			for(int i = 1; i <= lista.Count; i++) Lista.Items.Add(i + ". " + lista[i].name);
-			Lista.SelectedIndex = Math.Min(nr, lista.Count - 1);
+			Lista.SelectedIndex = Math.Min(indeks, lista.Count - 1);
 			edytor.Enabled = wybrany != null;
 		}
 	}
