@@ -44,11 +44,11 @@ public class KrokOdbytTests : IDisposable
 	public void ExamDataAndSummaryGoIntoReport()
 	{
 		Pole(con.Page1, MainDataModule.PACJENT).Text = "Jan Kowalski";
-		Pole(con.Page1, "lekkier").Text = "dr Nowak";
-		Pole(con.Page1, "lekkons").Text = "dr Zieliński";
-		Pole(con.Page1, "innebad").Text = "PSA 4.1";
-		Pole(con.PageSuma, "wnioskibad").Text = "Przerost";
-		Pole(con.PageSuma, "innerez").Text = "Brak";
+		Pole(con.Page1, K.LEKARZEKIER).Text = "dr Nowak";
+		Pole(con.Page1, K.LEKARZEKONS).Text = "dr Zieliński";
+		Pole(con.Page1, K.INNEMATERIALY).Text = "PSA 4.1";
+		Pole(con.PageSuma, K.WNIOSKI).Text = "Przerost";
+		Pole(con.PageSuma, K.INNE).Text = "Brak";
 		string raport = form.Raport().ToString();
 		Assert.StartsWith("Gruczoł krokowy - badanie przezodbytnicze\nPacjent: Jan Kowalski\nData badania: ", raport);
 		Assert.Contains("Inne materiały: PSA 4.1\nLekarz konsultujący: dr Zieliński\nWnioski: Przerost\nInne: Brak\nLekarz kierujący: dr Nowak\n", raport);
@@ -161,7 +161,7 @@ public class KrokOdbytTests : IDisposable
 		Assert.False(Radio(con.Page2.BudowaGroup, 1).Checked);
 		Assert.Equal("7.25", con.Page2.Szer.Text);
 		Assert.False(con.Page3.LewyWidoczny.Checked);
-		Assert.Equal("dr A", Pole(con.Page1, "lekkons").Text);
+		Assert.Equal("dr A", Pole(con.Page1, K.LEKARZEKONS).Text);
 		Assert.Equal("szczyt", con.Page2.Zmiana.Lokalizacja.Text);
 	}
 
